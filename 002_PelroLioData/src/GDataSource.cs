@@ -156,7 +156,7 @@ namespace PelroLio.Data
         /// <param name="type">string type</param>
         /// <param name="assembly">string assebly</param>
         /// <returns></returns>
-        private static Type CreateType(string type, string assembly)
+        internal static Type CreateType(string type, string assembly)
         {
             // This builds an assembly-qualified name, "type,assembly". This Type.GetType overload
             // returns null instead of throwing when the type cannot be loaded.
