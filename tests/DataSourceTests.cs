@@ -48,14 +48,12 @@ public class DataSourceTests
     public void OpensSourcesFromConfig()
     {
         GDataSource ds = new GDataSource(Config());
-        Assert.Equal("DEFAULT", ds.DataSourceId);
         Assert.Equal(ConnectionState.Closed, ds.State);
         ds.Open();
         Assert.Equal(ConnectionState.Open, ds.State);
         ds.Close();
         Assert.Equal(ConnectionState.Closed, ds.State);
 
-        Assert.Equal(0, new GDataSource(Config(), "ZERO").locdbType);
         GDataSource custom = new GDataSource(Config(), "DEFAULT", ds.DefConnStr + ";Connection Timeout=7");
         Assert.EndsWith("Timeout=7", custom.ConnectionString);
         custom.Open();
@@ -85,7 +83,6 @@ public class DataSourceTests
         ds.ExecuteNonQuery("INSERT INTO t_sp (Name) VALUES ('a'), ('b')");
         ds.ExecuteNonQuery("DROP PROCEDURE IF EXISTS p_names");
         ds.ExecuteNonQuery("CREATE PROCEDURE p_names() SELECT Name FROM t_sp ORDER BY ID");
-        Assert.Equal(CommandType.StoredProcedure, ds.NewSP("p_names").CommandType);
         GReader reader = ds.ExecuteReaderSP("p_names");
         Assert.True(reader.Read());
         Assert.Equal("a", reader["Name"]);

@@ -29,7 +29,7 @@ public class PosPrinterTests
     [Fact]
     public void PrintsHeaderItemsAndFooterInOrder()
     {
-        string mark = Guid.NewGuid().ToString("N");
+        string mark = DateTime.Now.Ticks.ToString();
         string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
         DateTime start = DateTime.Now.AddSeconds(-1);
         yzPosPrinter.yzPosPrinter printer = new yzPosPrinter.yzPosPrinter();

@@ -48,12 +48,12 @@ namespace PelroLio.Data
         }
 
         /// <summary>
-        /// Starts a transaction on the source's connection and keeps it as Transaction.
+        /// Starts a transaction on this connection and keeps it as Transaction.
         /// </summary>
         public GTransaction BeginTransaction()
         {
             myTransaction = new GTransaction(DataSource);
-            myTransaction.Begin();
+            myTransaction.Inner = Inner.BeginTransaction();
             return myTransaction;
         }
 

@@ -41,21 +41,19 @@ namespace yzPosPrinter
                 using (Font font = new Font(FontFamily.GenericMonospace, 9))
                 using (PrintDocument document = new PrintDocument())
                 {
-                    int next = 0;
                     document.PrintPage += (sender, e) =>
                     {
                         float y = e.MarginBounds.Top;
-                        if (next == 0 && logo != null)
+                        if (logo != null)
                         {
                             e.Graphics.DrawImage(logo, e.MarginBounds.Left, y, logo.Width, logo.Height);
                             y += logo.Height;
                         }
-                        for (; next < lines.Count && y + font.GetHeight(e.Graphics) <= e.MarginBounds.Bottom; next++)
+                        foreach (string line in lines)
                         {
-                            e.Graphics.DrawString(lines[next], font, Brushes.Black, e.MarginBounds.Left, y);
+                            e.Graphics.DrawString(line, font, Brushes.Black, e.MarginBounds.Left, y);
                             y += font.GetHeight(e.Graphics);
                         }
-                        e.HasMorePages = next < lines.Count;
                     };
                     document.Print();
                 }
