@@ -20,15 +20,13 @@ namespace Reportman.Stubs
         private stdole.IFontDisp font;
         private readonly int pageCount;
         private int pagesDrawn;
+        private int currentPage;
+        private ReportReport report;
 
         public PreviewControl(int pageCount)
         {
             this.pageCount = pageCount;
         }
-
-        public ReportReport Report { get; private set; }
-
-        public int CurrentPage { get; private set; }
 
         /// <summary>Imitates a user's key press: the handlers see the key and may change it.</summary>
         public short PressKey(short key)
@@ -44,8 +42,8 @@ namespace Reportman.Stubs
 
         private void GoTo(int page)
         {
-            CurrentPage = Math.Max(1, Math.Min(page, pagesDrawn));
-            foreach (IPreviewControlEvents sink in Sinks()) sink.OnPageDrawn(CurrentPage, pagesDrawn);
+            currentPage = Math.Max(1, Math.Min(page, pagesDrawn));
+            foreach (IPreviewControlEvents sink in Sinks()) sink.OnPageDrawn(currentPage, pagesDrawn);
         }
 
         public stdole.IFontDisp get_Font() { return font; }
@@ -57,7 +55,7 @@ namespace Reportman.Stubs
         /// <summary>Works through the pages, one OnWorkProgress each, until a handler cancels.</summary>
         public void SetReport(ReportReport Report)
         {
-            this.Report = Report;
+            report = Report;
             bool cancel = false;
             pagesDrawn = 0;
             while (pagesDrawn < pageCount && !cancel)
@@ -70,9 +68,9 @@ namespace Reportman.Stubs
 
         public void FirstPage() { GoTo(1); }
 
-        public void PriorPage() { GoTo(CurrentPage - 1); }
+        public void PriorPage() { GoTo(currentPage - 1); }
 
-        public void NextPage() { GoTo(CurrentPage + 1); }
+        public void NextPage() { GoTo(currentPage + 1); }
 
         public void LastPage() { GoTo(pagesDrawn); }
 
@@ -88,7 +86,7 @@ namespace Reportman.Stubs
             File.WriteAllBytes(filename, new byte[0]);
         }
 
-        public void Clear() { Report = null; }
+        public void Clear() { report = null; }
 
         public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum) { ppEnum = null; }
 
