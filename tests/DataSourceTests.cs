@@ -26,9 +26,9 @@ public class DataSourceTests
     }
 
     /// <summary>An open source on a new empty table t_name (ID, Name).</summary>
-    private static GDataSource Open(string table, string dataSource = "DEFAULT")
+    private static GDataSource Open(string table)
     {
-        GDataSource ds = new GDataSource(Config(), dataSource);
+        GDataSource ds = new GDataSource(Config());
         ds.Open();
         ds.ExecuteNonQuery("DROP TABLE IF EXISTS " + table);
         ds.ExecuteNonQuery("CREATE TABLE " + table + " (ID INT AUTO_INCREMENT PRIMARY KEY, Name VARCHAR(50))");
