@@ -114,9 +114,12 @@ public class DataSourceTests
 
         GDataSource zero = new GDataSource(Config(), "ZERO");
         zero.Open();
-        zero.ExecuteNonQuery("INSERT INTO t_id (ID, Name) VALUES (9, 'd')");
-        Assert.Equal(9, zero.getIdentity("t_id"));
+        zero.ExecuteNonQuery("INSERT INTO t_id (Name) VALUES ('d')");
+        ds.Open();
+        ds.ExecuteNonQuery("INSERT INTO t_id (Name) VALUES ('another session')");
+        Assert.Equal(4, zero.getIdentity("t_id"));
         zero.Close();
+        ds.Close();
     }
 
     [Fact]

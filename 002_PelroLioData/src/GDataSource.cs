@@ -385,9 +385,9 @@ namespace PelroLio.Data
             switch (locdbType)
             {
                 case 0:
-                    // This form gives the highest value in the table's ID column, not a value tied
-                    // to this connection.
-                    str = "Select MAX(ID) as id_ultimo_record_inserito from " + strTableName;
+                    // @@identity is the last identity this connection made, so another session's
+                    // insert into the same table does not change it.
+                    str = "Select @@identity as id_ultimo_record_inserito";
                     break;
                 case 1:
                     // "FROM table" gives one row per table row, each carrying the same identity
@@ -408,12 +408,16 @@ namespace PelroLio.Data
             // int.Parse works on the text form, so a decimal or long identity such as 42 parses to
             // 42. A DBNull value becomes an empty string and throws FormatException. Anything
             // outside the Int32 range throws OverflowException.
-            if (reader.Read()) Temp = int.Parse(reader["id_ultimo_record_inserito"].ToString());
-            else Temp = -1;
-            
-            // The value has already been copied into Temp, so the reader can be closed before
-            // returning.
-            reader.Close();
+            try
+            {
+                if (reader.Read()) Temp = int.Parse(reader["id_ultimo_record_inserito"].ToString());
+                else Temp = -1;
+            }
+            finally
+            {
+                // Closed even when the parse throws, so the reader does not stay on the connection.
+                reader.Close();
+            }
 
             return Temp;
 
