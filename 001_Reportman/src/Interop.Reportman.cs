@@ -85,9 +85,9 @@ namespace Reportman {
         /// When a handler is attached, any change it makes to the key code is passed back to the
         /// component through the ref parameter. Without a handler the value returns unchanged.
         /// </summary>
-        public void OnKeyPress(ref short a) {
+        public void OnKeyPress(ref short Key) {
             if ((this.m_OnKeyPressDelegate != null)) {
-                this.m_OnKeyPressDelegate(ref a);
+                this.m_OnKeyPressDelegate(ref Key);
             }
             else {
             }
@@ -105,17 +105,17 @@ namespace Reportman {
         /// The ref flag goes back to the component after the handler runs. With no handler it
         /// returns exactly as the component sent it.
         /// </summary>
-        public void OnWorkProgress(int a, int b, ref bool c) {
+        public void OnWorkProgress(int records, int pagecount, ref bool docancel) {
             if ((this.m_OnWorkProgressDelegate != null)) {
-                this.m_OnWorkProgressDelegate(a, b, ref c);
+                this.m_OnWorkProgressDelegate(records, pagecount, ref docancel);
             }
             else {
             }
         }
         
-        public void OnPageDrawn(int a, int b) {
+        public void OnPageDrawn(int PageDrawn, int PagesDrawn) {
             if ((this.m_OnPageDrawnDelegate != null)) {
-                this.m_OnPageDrawnDelegate(a, b);
+                this.m_OnPageDrawnDelegate(PageDrawn, PagesDrawn);
             }
             else {
             }
