@@ -160,8 +160,7 @@ namespace PelroLio.Data
         {
             // This builds an assembly-qualified name, "type,assembly". This Type.GetType overload
             // returns null instead of throwing when the type cannot be loaded.
-            string fq = string.Format("{0},{1}", type, assembly);
-            return Type.GetType(fq);
+            return Type.GetType(string.Format("{0},{1}", type, assembly));
         }
 
 ///#####PROPERTIES#######
@@ -377,41 +376,41 @@ namespace PelroLio.Data
         /// <returns></returns>
         public int getIdentity(string strTableName)
         {
-            int Temp = 0;
-            string str = "";
+            int identity = 0;
+            string cmdText = "";
 
             // locdbType comes from the yzDbType attribute. For any value other than 0, 1, 2 or 4,
-            // str stays empty and that empty text is what gets executed.
+            // cmdText stays empty and that empty text is what gets executed.
             switch (locdbType)
             {
                 case 0:
                     // @@identity is the last identity this connection made, so another session's
                     // insert into the same table does not change it.
-                    str = "Select @@identity as id_ultimo_record_inserito";
+                    cmdText = "Select @@identity as id_ultimo_record_inserito";
                     break;
                 case 1:
                     // "FROM table" gives one row per table row, each carrying the same identity
                     // value. Only the first row is read. On an empty table Read is false, and -1
                     // comes back even if a row was inserted elsewhere.
-                    str = "Select @@identity as id_ultimo_record_inserito from " + strTableName;
+                    cmdText = "Select @@identity as id_ultimo_record_inserito from " + strTableName;
                     break;
                 case 2:
-                    str = "Select @@identity as id_ultimo_record_inserito from " + strTableName;
+                    cmdText = "Select @@identity as id_ultimo_record_inserito from " + strTableName;
                     break;
                 case 4:
-                    str = "select LAST_INSERT_ID() as id_ultimo_record_inserito FROM " + strTableName;
+                    cmdText = "select LAST_INSERT_ID() as id_ultimo_record_inserito FROM " + strTableName;
                     break;
             }
 
-            GReader reader = NewCommand(str).ExecuteReader();
+            GReader reader = NewCommand(cmdText).ExecuteReader();
                 
             // int.Parse works on the text form, so a decimal or long identity such as 42 parses to
             // 42. A DBNull value becomes an empty string and throws FormatException. Anything
             // outside the Int32 range throws OverflowException.
             try
             {
-                if (reader.Read()) Temp = int.Parse(reader["id_ultimo_record_inserito"].ToString());
-                else Temp = -1;
+                if (reader.Read()) identity = int.Parse(reader["id_ultimo_record_inserito"].ToString());
+                else identity = -1;
             }
             finally
             {
@@ -419,7 +418,7 @@ namespace PelroLio.Data
                 reader.Close();
             }
 
-            return Temp;
+            return identity;
 
         }
 
@@ -484,7 +483,7 @@ namespace PelroLio.Data
             }
             catch (Exception ex)
             {
-                lastDataError = ex.Message.ToString();
+                lastDataError = ex.Message;
                 return false;
             }
         }
